@@ -1,7 +1,7 @@
 using System;
 using System.IO;
-using BepInEx.Configuration;
 using System.Linq;
+using BepInEx.Configuration;
 using DM;
 using Landfall.TABS;
 using StarStamped;
