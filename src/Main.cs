@@ -114,8 +114,7 @@ namespace StarStamped
 					Main.Favorites.Remove(__instance.UnitID);
 
 				// Re-order pile
-				var favBlueprints = ContentDatabase.Instance().GetUnitBlueprintsByIds(Main.Favorites).Where(u => u != null).OrderBy(u => u.GetUnitCost(true)).ToArray();
-				Main.FavFaction.Units = favBlueprints;
+				Main.FavFaction.Units = ContentDatabase.Instance().GetUnitBlueprintsByIds(Main.Favorites).Where(u => u != null).OrderBy(u => u.GetUnitCost(true)).ToArray();
 
 				// Play sound according to stamp action
 				string sound = favStar.activeSelf ? "UI/Click" : "UI/Wrong";
@@ -159,8 +158,7 @@ namespace StarStamped
 		static void Prefix(PlacementUI __instance)
 		{
 			// Order the pile of favorites as the game begins
-			var favBlueprints = ContentDatabase.Instance().GetUnitBlueprintsByIds(Main.Favorites).Where(u => u != null).OrderBy(u => u.GetUnitCost(true)).ToArray();
-			Main.FavFaction.Units = favBlueprints;
+			Main.FavFaction.Units = ContentDatabase.Instance().GetUnitBlueprintsByIds(Main.Favorites).Where(u => u != null).OrderBy(u => u.GetUnitCost(true)).ToArray();
 
 			// Create star graphic next to elite star
 			var favStar = new GameObject("FavIcon", new System.Type[] { typeof(RectTransform) });
